@@ -1,0 +1,49 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+[Serializable]
+public class Wave : MonoBehaviour
+{
+    public float timeOffset;
+    public Vector2 speed;
+    public float amplitude;
+    public float distance;
+    public float direction;
+    public bool horizontal;
+    private Vector3 origPos;
+    public Wave()
+    {
+        this.speed = new Vector2(1f, 1f);
+        this.amplitude = 0.75f;
+        this.distance = 7f;
+        this.direction = 1f;
+        this.horizontal = true;
+    }
+
+    public virtual void Start ()
+    {
+        this.origPos = this.transform.localPosition;
+    }
+
+    public virtual void Update ()
+    {
+        var x = (!this.horizontal) ? this.origPos.y : this.origPos.x;
+        var y = (!this.horizontal) ? this.origPos.x : this.origPos.y;
+        y += Mathf.Cos((Time.time + this.timeOffset) * this.speed.y) * this.amplitude;
+        x += Mathf.PingPong((Time.time + this.timeOffset) * this.speed.x, this.distance) * this.direction;
+        var num3 = (!this.horizontal) ? y : x;
+        Vector3 vector;
+        var vector2 = this.transform.localPosition;
+        float num4;
+        num4 = num3;
+        vector2.x = num4;
+        this.transform.localPosition = vector = vector2;
+        var num5 = (!this.horizontal) ? x : y;
+        Vector3 vector3;
+        var vector4 = this.transform.localPosition;
+        float num6;
+        num6 = num5;
+        vector4.y = num6;
+        this.transform.localPosition = vector3 = vector4;
+    }
+}
