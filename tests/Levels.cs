@@ -1,0 +1,130 @@
+// The levels the tests load, built in code as the scripts look their objects up (../shared/JOBS.md).
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Levels
+{
+	public static GameObject Obj(string name, GameObject parent, params Type[] components)
+	{
+		var go = new GameObject(name);
+		if (parent)
+			go.transform.parent = parent.transform;
+		foreach (var t in components)
+			go.AddComponent(t);
+		return go;
+	}
+
+	public static GameObject At(this GameObject go, float x, float y)
+	{
+		go.transform.position = new Vector3(x, y, 0);
+		return go;
+	}
+
+	// a fresh engine with the game's levels in build order, the given one loaded
+	public static void Start(string level)
+	{
+		Host.Reset();
+		OpenFeint.achievements.Clear();
+		OpenFeint.scores.Clear();
+		OpenFeint.dashboardOpened = false;
+		Host.AddLevel("Main Menu", MainMenuLevel.Build);
+		Host.AddLevel("Level 1", Level);
+		Host.AddLevel("Level 4 UP", Level);
+		Host.AddLevel("Level End", LevelEnd);
+		Host.Load(level);
+	}
+
+	public static void Level()
+	{
+		var hero = Obj("Hero", null, typeof(Rigidbody), typeof(AudioSource), typeof(Renderer), typeof(TrailRenderer)).At(0, 1);
+		hero.tag = "Player";
+		var h = hero.AddComponent<Hero>();
+		h.audioHurt = h.audioJump = new[] { new AudioClip() };
+		hero.audio.Play();
+		Obj("Body", hero, typeof(Collider));
+		var bongo = Obj("Bongo", null, typeof(Bongo), typeof(Rigidbody), typeof(Renderer), typeof(Collider));
+		bongo.tag = "Bongo";
+		bongo.rigidbody.useGravity = false;
+		var stars = new[] { Obj("Star1", null, typeof(Star), typeof(Collider)).At(0, 3), Obj("Star2", null, typeof(Star), typeof(Collider)).At(2, 5) };
+		foreach (var s in stars)
+		{
+			s.tag = "Star";
+			s.collider.isTrigger = true;
+		}
+		var portal = Obj("Portal", null, typeof(Renderer), typeof(Collider)).At(0, 8);
+		portal.tag = "Finish";
+		Obj("Ring", portal, typeof(Renderer));
+		var home = portal.AddComponent<Home>();
+		home.starsToCollect = stars;
+		home.activateOnOpen = new GameObject[0];
+		var setup = Obj("__LEVEL_SETUP", null);
+		var head = Obj("Head", setup, typeof(Renderer));
+		Obj("Eyes", Obj("Face", head, typeof(Renderer)), typeof(Renderer));
+		Obj("Brows", head, typeof(Renderer));
+		Obj("Compass", setup, typeof(Renderer));
+		Obj("Aura", setup, typeof(Renderer));
+		Obj("Guide", setup, typeof(Renderer));
+		var display = Obj("InGameDisplay", setup);
+		foreach (var name in new[] { "DisplayLives", "DisplayStars" })
+			Obj(name, display, typeof(DisplayCount)).GetComponent<DisplayCount>().item = Obj(name + "Item", display, typeof(Renderer));
+		var height = Obj("DisplayHeight", display).AddComponent<DisplayTime>();
+		height.symbols = new Material();
+		height.showAsNumber = true;
+		height.minPlaceholders = height.secPlaceholders = new GameObject[0];
+		height.numPlaceholders = new[] { Obj("Digit0", display, typeof(Renderer)), Obj("Digit1", display, typeof(Renderer)) };
+		var wall = Obj("Wall", setup);
+		Obj("Pause", wall, typeof(Renderer));
+		Obj("Fadeout", wall, typeof(Renderer));
+		var cam = Obj("Main Camera", setup, typeof(Camera), typeof(AudioListener), typeof(CameraFollow));
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+	}
+
+	public static void LevelEnd()
+	{
+		var end = Obj("superb-4", null, typeof(Animation), typeof(AudioSource));
+		end.animation.clip = new AnimationClip { name = "idle", length = 2 };
+		var anim = end.AddComponent<AnimSuperb>();
+		anim.bgLayer = anim.midLayer = anim.fgLayer = new GameObject[0];
+		anim.loopAnimationClip = new AnimationClip { name = "loop", length = 1 };
+		anim.cam = Obj("Camera", end, typeof(Camera), typeof(AudioListener)).GetComponent<Camera>();
+		anim.rotatingStuff = Obj("Rotating", end);
+		var stars = new GameObject[14];
+		for (int i = 0; i < 14; i++)
+			stars[i] = Obj((i < 7 ? "star0" : "blik0") + (i % 7 + 1), end, typeof(Renderer));
+		anim.star01 = stars[0]; anim.star02 = stars[1]; anim.star03 = stars[2]; anim.star04 = stars[3];
+		anim.star05 = stars[4]; anim.star06 = stars[5]; anim.star07 = stars[6];
+		anim.blik01 = stars[7]; anim.blik02 = stars[8]; anim.blik03 = stars[9]; anim.blik04 = stars[10];
+		anim.blik05 = stars[11]; anim.blik06 = stars[12]; anim.blik07 = stars[13];
+		anim.eyesOpen1 = Obj("EyesOpen1", end, typeof(Renderer));
+		anim.eyesOpen2 = Obj("EyesOpen2", end, typeof(Renderer));
+		anim.eyesClosed1 = Obj("EyesClosed1", end, typeof(Renderer));
+		anim.eyesClosed2 = Obj("EyesClosed2", end, typeof(Renderer));
+	}
+
+	public static T Get<T>(string path) where T : Component
+	{
+		return (T)GameObject.Find(path).GetComponent(typeof(T));
+	}
+
+	// a finger on the screen for one frame
+	public static void Touch(iPhoneTouchPhase phase)
+	{
+		iPhoneInput.touches = new[] { new iPhoneTouch { phase = phase } };
+		Host.Frame();
+		iPhoneInput.touches = new iPhoneTouch[0];
+	}
+
+	// a mouse button pressed for one frame and released in the next, at a screen point
+	public static void Tap(float x, float y)
+	{
+		Input.mousePosition = new Vector3(x, y, 0);
+		Input.SetMouseButton(0, true);
+		Host.Frame();
+		Input.SetMouseButton(0, false);
+		Host.Frame();
+	}
+}
