@@ -24,8 +24,16 @@ public static class Levels
 	}
 
 	// a fresh engine with the game's levels in build order, the given one loaded
-	public static void Start(string level)
+	public static void Start(string level, Action extra = null)
 	{
+		Reset(extra);
+		Host.Load(level);
+	}
+
+	// a fresh engine with the game's levels in build order
+	public static void Reset(Action extra = null)
+	{
+		Levels.extra = extra;
 		Host.Reset();
 		OpenFeint.achievements.Clear();
 		OpenFeint.scores.Clear();
@@ -34,21 +42,24 @@ public static class Levels
 		Host.AddLevel("Level 1", Level);
 		Host.AddLevel("Level 4 UP", Level);
 		Host.AddLevel("Level End", LevelEnd);
-		Host.Load(level);
+		Host.AddLevel("Score", Score);
 	}
+
+	static Action extra;
 
 	public static void Level()
 	{
 		var hero = Obj("Hero", null, typeof(Rigidbody), typeof(AudioSource), typeof(Renderer), typeof(TrailRenderer)).At(0, 1);
 		hero.tag = "Player";
 		var h = hero.AddComponent<Hero>();
+		h.loadingTex = new Texture2D();
 		h.audioHurt = h.audioJump = new[] { new AudioClip() };
 		hero.audio.Play();
 		Obj("Body", hero, typeof(Collider));
 		var bongo = Obj("Bongo", null, typeof(Bongo), typeof(Rigidbody), typeof(Renderer), typeof(Collider));
 		bongo.tag = "Bongo";
 		bongo.rigidbody.useGravity = false;
-		var stars = new[] { Obj("Star1", null, typeof(Star), typeof(Collider)).At(0, 3), Obj("Star2", null, typeof(Star), typeof(Collider)).At(2, 5) };
+		var stars = new[] { Obj("Star1", null, typeof(Star), typeof(Collider)).At(0, 3), Obj("Star2", null, typeof(Star), typeof(Collider)).At(2, 5), Obj("Star3", null, typeof(Star), typeof(Collider)).At(-2, 6) };
 		foreach (var s in stars)
 		{
 			s.tag = "Star";
@@ -58,8 +69,9 @@ public static class Levels
 		portal.tag = "Finish";
 		Obj("Ring", portal, typeof(Renderer));
 		var home = portal.AddComponent<Home>();
-		home.starsToCollect = stars;
+		home.starsToCollect = new[] { stars[0], stars[1] };
 		home.activateOnOpen = new GameObject[0];
+		home.loadingTex = new Texture2D();
 		var setup = Obj("__LEVEL_SETUP", null);
 		var head = Obj("Head", setup, typeof(Renderer));
 		Obj("Eyes", Obj("Face", head, typeof(Renderer)), typeof(Renderer));
@@ -81,6 +93,11 @@ public static class Levels
 		var cam = Obj("Main Camera", setup, typeof(Camera), typeof(AudioListener), typeof(CameraFollow));
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 0, -10);
+		var follow = cam.GetComponent<CameraFollow>();
+		follow.guideStarTexture = new Texture();
+		follow.guideHomeTexture = new Texture();
+		if (extra != null)
+			extra();
 	}
 
 	public static void LevelEnd()
@@ -103,6 +120,22 @@ public static class Levels
 		anim.eyesOpen2 = Obj("EyesOpen2", end, typeof(Renderer));
 		anim.eyesClosed1 = Obj("EyesClosed1", end, typeof(Renderer));
 		anim.eyesClosed2 = Obj("EyesClosed2", end, typeof(Renderer));
+	}
+
+	// the older level end: stars and time saved by the last level
+	public static void Score()
+	{
+		var score = Obj("Score", null, typeof(AudioSource), typeof(LevelEnd), typeof(LevelEndAnim));
+		var end = score.GetComponent<LevelEnd>();
+		end.displayStars = Obj("Stars", score, typeof(DisplayCount)).GetComponent<DisplayCount>();
+		end.displayStars.item = Obj("StarsItem", score, typeof(Renderer));
+		end.displayTime = Obj("Time", score).AddComponent<DisplayTime>();
+		end.displayTime.symbols = new Material();
+		end.displayTime.numPlaceholders = new GameObject[0];
+		end.displayTime.separator = Obj("Separator", score, typeof(Renderer));
+		end.displayTime.minPlaceholders = new[] { Obj("Min", score, typeof(Renderer)) };
+		end.displayTime.secPlaceholders = new[] { Obj("Sec0", score, typeof(Renderer)), Obj("Sec1", score, typeof(Renderer)) };
+		score.GetComponent<LevelEndAnim>().cam = Obj("Camera", score, typeof(Camera)).GetComponent<Camera>();
 	}
 
 	public static T Get<T>(string path) where T : Component
