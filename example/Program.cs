@@ -32,7 +32,9 @@ public static class MainMenuLevel
 		cam.AddComponent<AudioListener>();
 		var menu = cam.AddComponent<MainMenu>();
 		var subMenus = new GameObject("_SubMenu");
-		new GameObject("Main").transform.parent = subMenus.transform;
+		var main = new GameObject("Main");
+		main.transform.position = cam.transform.position;
+		main.transform.parent = subMenus.transform;
 		menu.soundButton = new GameObject("Sound") { tag = "SoundButton" };
 		menu.soundButton.AddComponent<Renderer>();
 		menu.soundButton.AddComponent<Collider>();

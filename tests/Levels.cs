@@ -43,6 +43,7 @@ public static class Levels
 		Host.AddLevel("Level 4 UP", Level);
 		Host.AddLevel("Level End", LevelEnd);
 		Host.AddLevel("Score", Score);
+		Host.AddLevel("Menu", Menu);
 	}
 
 	static Action extra;
@@ -136,6 +137,38 @@ public static class Levels
 		end.displayTime.minPlaceholders = new[] { Obj("Min", score, typeof(Renderer)) };
 		end.displayTime.secPlaceholders = new[] { Obj("Sec0", score, typeof(Renderer)), Obj("Sec1", score, typeof(Renderer)) };
 		score.GetComponent<LevelEndAnim>().cam = Obj("Camera", score, typeof(Camera)).GetComponent<Camera>();
+	}
+
+	// the main menu behind the licence check: the example's menu and what its scripts tap and show
+	public static void Menu()
+	{
+		var menu = MainMenuLevel.BuildMenu();
+		menu.textureSoundOn = new Texture();
+		menu.textureSoundOff = new Texture();
+		menu.soundButton.At(-2, -4);
+		Obj("Levels", Obj("_SubMenu", null).At(20, 0)).transform.position = new Vector3(20, 0, -10);
+		Obj("SubMain", GameObject.Find("_SubMenu")).transform.position = new Vector3(-20, 0, -10);
+		Obj("Levels", null, typeof(Collider)).At(0, 3);
+		Obj("OpenFeint", null, typeof(Collider)).At(2, -4).tag = "OpenFeintButton";
+		Obj("Level 4 UP", null, typeof(Collider)).At(2, 0).tag = "Cloud";
+		var howTo = Obj("HowToPlay", null, typeof(Collider), typeof(Renderer), typeof(HowToPlay)).At(0, -2);
+		howTo.tag = "SmartObject";
+		howTo.GetComponent<HowToPlay>().pages = new[] { new Material(), new Material(), new Material() };
+		for (int i = 0; i < 2; i++)
+		{
+			var bongo = Obj(i == 0 ? "Level 1" : "Level 2", null, typeof(Collider), typeof(SelectLevelBongo)).At(19 + 2 * i, 2);
+			bongo.tag = "Bongo";
+			bongo.GetComponent<SelectLevelBongo>().levelID = i + 1;
+			Obj("Disabled", bongo, typeof(Renderer));
+		}
+		var offscreen = Obj("_Offscreen", null).At(0, -100);
+		Obj("StarOn", offscreen, typeof(Renderer));
+		Obj("StarOff", offscreen, typeof(Renderer));
+		var cow = Host.Prefab(Obj("Cow", null, typeof(Cow)));
+		Obj("Spots", cow, typeof(Renderer));
+		Obj("Cows", null, typeof(CowGenerator)).GetComponent<CowGenerator>().cowPrefab = cow;
+		Obj("Credits", null, typeof(Credits));
+		Obj("Title", null, typeof(CompensataAspectRatio));
 	}
 
 	public static T Get<T>(string path) where T : Component
