@@ -44,11 +44,19 @@ public static class Levels
 		Host.AddLevel("Level End", LevelEnd);
 		Host.AddLevel("Score", Score);
 		Host.AddLevel("Menu", Menu);
+		Host.AddLevel("Challenge", Challenge);
 	}
 
 	static Action extra;
 
 	public static void Level()
+	{
+		LevelObjects();
+		if (extra != null)
+			extra();
+	}
+
+	static void LevelObjects()
 	{
 		var hero = Obj("Hero", null, typeof(Rigidbody), typeof(AudioSource), typeof(Renderer), typeof(TrailRenderer)).At(0, 1);
 		hero.tag = "Player";
@@ -97,8 +105,6 @@ public static class Levels
 		var follow = cam.GetComponent<CameraFollow>();
 		follow.guideStarTexture = new Texture();
 		follow.guideHomeTexture = new Texture();
-		if (extra != null)
-			extra();
 	}
 
 	public static void LevelEnd()
@@ -150,7 +156,7 @@ public static class Levels
 		Obj("SubMain", GameObject.Find("_SubMenu")).transform.position = new Vector3(-20, 0, -10);
 		Obj("Levels", null, typeof(Collider)).At(0, 3);
 		Obj("OpenFeint", null, typeof(Collider)).At(2, -4).tag = "OpenFeintButton";
-		Obj("Level 4 UP", null, typeof(Collider)).At(2, 0).tag = "Cloud";
+		Obj("Challenge", null, typeof(Collider)).At(2, 0).tag = "Cloud";
 		var howTo = Obj("HowToPlay", null, typeof(Collider), typeof(Renderer), typeof(HowToPlay)).At(0, -2);
 		howTo.tag = "SmartObject";
 		howTo.GetComponent<HowToPlay>().pages = new[] { new Material(), new Material(), new Material() };
@@ -169,6 +175,35 @@ public static class Levels
 		Obj("Cows", null, typeof(CowGenerator)).GetComponent<CowGenerator>().cowPrefab = cow;
 		Obj("Credits", null, typeof(Credits));
 		Obj("Title", null, typeof(CompensataAspectRatio));
+		var champion = Obj("Champion", null, typeof(DisplayTime), typeof(DisplayChallengeChampion)).GetComponent<DisplayTime>();
+		champion.symbols = new Material();
+		champion.minPlaceholders = champion.secPlaceholders = champion.numPlaceholders = new GameObject[0];
+		champion.showAsNumber = true;
+	}
+
+	// the challenge: a level of generated bongos, best heights marked, rising water
+	public static void Challenge()
+	{
+		LevelObjects();
+		var jump = Obj("Generator", null, typeof(RandomJump)).GetComponent<RandomJump>();
+		jump.startBongo = GameObject.Find("Bongo");
+		jump.maxCount = 40;
+		jump.bongos = new GameObject[4];
+		var names = new[] { "Regular", "Follower", "Enemy", "Bonus" };
+		for (int i = 0; i < 4; i++)
+		{
+			jump.bongos[i] = Host.Prefab(Obj(names[i], null, typeof(Bongo), typeof(Rigidbody), typeof(Renderer), typeof(Collider)));
+			jump.bongos[i].tag = "Bongo";
+			jump.bongos[i].rigidbody.useGravity = false;
+		}
+		jump.fallFoe = Host.Prefab(Obj("FallFoe", null, typeof(Foe), typeof(Collider)));
+		jump.markers = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+			jump.markers[i] = Obj("Marker" + i, null, typeof(HeightMarkers)).At(5, 0);
+		var water = Obj("Water", null, typeof(Renderer), typeof(WaterFoe)).At(0, -9);
+		Obj("Rising", null, typeof(WaterIsRising)).GetComponent<WaterIsRising>().water = water;
+		if (extra != null)
+			extra();
 	}
 
 	public static T Get<T>(string path) where T : Component

@@ -63,7 +63,7 @@ public class MenuJobTests
 		TapAt(2, -4);
 		Assert.True(OpenFeint.dashboardOpened);
 		TapAt(2, 0);
-		Assert.Equal("Level 4 UP", Application.loadedLevelName);
+		Assert.Equal("Challenge", Application.loadedLevelName);
 	}
 
 	[Fact]
