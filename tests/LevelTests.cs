@@ -76,6 +76,94 @@ public class LevelTests
 		Assert.True(Vector3.Dot(bongo.rigidbody.velocity, away) < 0, "bongo " + bongo.rigidbody.velocity);
 	}
 
+	// a jump off the bongo, the physics engine reporting the hero gone from it
+	static void Jump()
+	{
+		Levels.Touch(iPhoneTouchPhase.Began);
+		Host.Frame();
+		Host.Collide(Body, bongo.collider, "Exit");
+	}
+
+	static void Hold(bool finger)
+	{
+		iPhoneInput.touches = finger ? new[] { new iPhoneTouch { phase = iPhoneTouchPhase.Stationary } } : new iPhoneTouch[0];
+	}
+
+	[Fact]
+	public void FaceLooksAtTheNearestBongoAndTiltShiftsTheHeroInTheAir()
+	{
+		Levels.Reset();
+		Play();
+		Assert.Same(bongo.transform, GameObject.Find("Head").transform.parent);
+		Assert.Equal(new Vector3(0, 0.02f, 0), GameObject.Find("Eyes").transform.localPosition);
+		Land(bongo);
+		Jump();
+		Hold(true);
+		iPhoneInput.acceleration = new Vector3(0.1f, 0, 0);
+		Host.RunSeconds(1.5f);
+		Assert.Equal(hero.maxVelocity * 0.5f, hero.rigidbody.velocity.x, 3);
+		iPhoneInput.acceleration = new Vector3(-0.1f, 0, 0);
+		Host.RunSeconds(0.5f);
+		Assert.Equal(-hero.maxVelocity * 0.5f, hero.rigidbody.velocity.x, 3);
+	}
+
+	[Fact]
+	public void LandingWithAFingerDownReboundsWithoutOneTheHeroIsPulledIn()
+	{
+		Levels.Reset();
+		Play();
+		Land(bongo);
+		Jump();
+		Hold(true);
+		Host.RunSeconds(0.5f);
+		var away = (hero.transform.position - bongo.transform.position).normalized;
+		var v = Vector3.Dot(hero.rigidbody.velocity, away);
+		Land(bongo);
+		Assert.True(Vector3.Dot(hero.rigidbody.velocity, away) > v + 1.5f, "rebound " + hero.rigidbody.velocity);
+		Host.Collide(Body, bongo.collider, "Exit");
+		Hold(false);
+		Host.RunSeconds(0.5f);
+		v = Vector3.Dot(hero.rigidbody.velocity, away);
+		Land(bongo);
+		Assert.True(Vector3.Dot(hero.rigidbody.velocity, away) < v + 0.5f, "pulled " + hero.rigidbody.velocity);
+	}
+
+	[Fact]
+	public void BumpyBongoBouncesToughOneBlastsHarderAndStaysWhereItWent()
+	{
+		Levels.Reset(() => GameObject.Find("Bongo").GetComponent<Bongo>().bumpy = true);
+		Play();
+		Land(bongo);
+		Assert.True(hero.rigidbody.velocity.y > 1, "bounce " + hero.rigidbody.velocity);
+		Levels.Reset(() => GameObject.Find("Bongo").GetComponent<Bongo>().tough = true);
+		Play();
+		Land(bongo);
+		Jump();
+		Assert.Equal(-10, bongo.rigidbody.velocity.y, 3);
+		Host.Run(10);
+		var moved = bongo.transform.position;
+		Assert.True(moved.y < -1);
+		Land(bongo);
+		Jump();
+		Assert.True(bongo.transform.position.y < moved.y);
+	}
+
+	[Fact]
+	public void StickyBongoCarriesTheHero()
+	{
+		Levels.Reset(() => {
+			GameObject.Find("Bongo").GetComponent<Bongo>().sticky = true;
+			GameObject.Find("Bongo").AddComponent<Wave>();
+			GameObject.Find("Hero").rigidbody.isKinematic = true;
+		});
+		Play();
+		Land(bongo);
+		var x = bongo.transform.position.x;
+		Host.RunSeconds(1);
+		Assert.True(bongo.transform.position.x > x + 0.5f);
+		Assert.Equal(bongo.transform.position.x - x, hero.transform.position.x, 3);
+	}
+
 	[Fact]
 	public void HudShowsLivesStarsAndHeightAndTheCameraFollowsTheHero()
 	{

@@ -86,7 +86,16 @@ namespace UnityEngine {
 	public class GameObject : Object {
 		internal List<Component> components = new List<Component>();
 		public string tag = "Untagged";
-		public bool active = true;
+		bool isActive = true;
+		// deactivating sends OnDisable, as in the engine
+		public bool active {
+			get { return isActive; }
+			set {
+				if (isActive && !value)
+					foreach (var b in components.OfType<MonoBehaviour>().ToList()) if (b.enabled) Host.Call(b, "OnDisable", null);
+				isActive = value;
+			}
+		}
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {

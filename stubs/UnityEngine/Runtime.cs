@@ -166,7 +166,7 @@ namespace UnityEngine {
 			return methods[(type, name, args)] = m;
 		}
 		// calls a script's method by name; one that returns IEnumerator starts as a coroutine
-		static bool Call(MonoBehaviour b, string name, object[] args) {
+		internal static bool Call(MonoBehaviour b, string name, object[] args) {
 			var m = Method(b.GetType(), name, args == null ? 0 : args.Length);
 			if (m == null && args != null) {
 				m = Method(b.GetType(), name, 0);
