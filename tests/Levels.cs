@@ -152,7 +152,7 @@ public static class Levels
 		menu.textureSoundOn = new Texture();
 		menu.textureSoundOff = new Texture();
 		menu.soundButton.At(-2, -4);
-		Obj("Levels", Obj("_SubMenu", null).At(20, 0)).transform.position = new Vector3(20, 0, -10);
+		Obj("Levels", GameObject.Find("_SubMenu")).transform.position = new Vector3(20, 0, -10);
 		Obj("SubMain", GameObject.Find("_SubMenu")).transform.position = new Vector3(-20, 0, -10);
 		Obj("Levels", null, typeof(Collider)).At(0, 3);
 		Obj("OpenFeint", null, typeof(Collider)).At(2, -4).tag = "OpenFeintButton";

@@ -114,7 +114,6 @@ namespace UnityEngine {
 	// orthographic, looking along +z
 	public class Camera : Behaviour {
 		public float orthographicSize = 5;
-		public bool orthographic = true;
 		float aspectSet = -1;
 		public float aspect { get { return aspectSet > 0 ? aspectSet : (float)Screen.width / Screen.height; } set { aspectSet = value; } }
 		public static Camera main {
@@ -139,7 +138,6 @@ namespace UnityEngine {
 
 	public class AudioSource : Behaviour {
 		public float volume = 1;
-		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }

@@ -214,8 +214,8 @@ namespace UnityEngine {
 			get { return parentTransform ? parentTransform.rotation * localRotation : localRotation; }
 			set { localRotation = parentTransform ? Quaternion.Inverse(parentTransform.rotation) * value : value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
 		// a new parent keeps the world position, rotation and scale
 		public Transform parent {
 			get { return parentTransform; }

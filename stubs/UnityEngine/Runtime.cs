@@ -271,7 +271,6 @@ namespace UnityEngine {
 	public enum iPhoneTouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct iPhoneTouch {
 		public iPhoneTouchPhase phase;
-		public Vector2 position;
 	}
 	public static class iPhoneInput {
 		public static iPhoneTouch[] touches = new iPhoneTouch[0];
