@@ -104,8 +104,10 @@ namespace UnityEngine {
 			foreach (var go in Host.objects.Where(o => o.active)) {
 				float d;
 				var c = go.collider;
-				if (c && c.enabled && c.bounds.IntersectRay(ray, out d) && Math.Max(d, 0) <= distance && Math.Max(d, 0) < hit.distance)
-					hit = new RaycastHit { collider = c, distance = Math.Max(d, 0), point = ray.GetPoint(Math.Max(d, 0)) };
+				if (!c || !c.enabled || !c.bounds.IntersectRay(ray, out d)) continue;
+				d = Math.Max(d, 0);
+				if (d <= distance && d < hit.distance)
+					hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
 			}
 			return hit.collider;
 		}

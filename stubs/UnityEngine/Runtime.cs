@@ -143,7 +143,7 @@ namespace UnityEngine {
 				var go = (GameObject)obj;
 				if (go.destroyed) return;
 				foreach (Transform t in go.transform) Remove(t.gameObject);
-				foreach (var b in go.components.OfType<MonoBehaviour>()) if (b.enabled && go.active) Call(b, "OnDisable", null);
+				go.active = false;
 				foreach (var c in go.components) c.destroyed = true;
 				go.destroyed = true;
 				objects.Remove(go);
