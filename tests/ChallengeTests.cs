@@ -19,7 +19,8 @@ public class ChallengeTests
 		Host.Load("Challenge");
 		Host.Frame();
 		var bongos = Generated();
-		Assert.Equal(40, bongos.Length);
+		// 256 steps, and beside the path some regular bongos more
+		Assert.True(bongos.Length > 256);
 		Assert.All(bongos, b => Assert.True(b.transform.position.y > 0.5f));
 		Assert.True(bongos.Max(b => b.transform.position.y) > 20);
 		Assert.Equal(new[] { "Regular", "Regular", "Regular", "Follower", "Regular", "Enemy", "Regular" }, bongos.Take(7).Select(b => b.name));
@@ -148,6 +149,11 @@ public class TutorialAndMovingTests
 		var z = spin.transform.eulerAngles.z;
 		Assert.InRange(z, 260, 275);
 		spin.renderer.enabled = false;
+		Host.Run(10);
+		Assert.Equal(z, spin.transform.eulerAngles.z);
+		// out of the camera's view it stays still too
+		spin.renderer.enabled = true;
+		spin.transform.position = Camera.main.transform.position + new Vector3(40, 0, 10);
 		Host.Run(10);
 		Assert.Equal(z, spin.transform.eulerAngles.z);
 	}

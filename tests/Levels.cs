@@ -187,7 +187,6 @@ public static class Levels
 		LevelObjects();
 		var jump = Obj("Generator", null, typeof(RandomJump)).GetComponent<RandomJump>();
 		jump.startBongo = GameObject.Find("Bongo");
-		jump.maxCount = 40;
 		jump.bongos = new GameObject[4];
 		var names = new[] { "Regular", "Follower", "Enemy", "Bonus" };
 		for (int i = 0; i < 4; i++)

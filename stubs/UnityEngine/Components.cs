@@ -47,7 +47,13 @@ namespace UnityEngine {
 			}
 			set { sharedMaterial = value; }
 		}
-		public bool isVisible { get { return enabled && gameObject.active; } }
+		// seen by some camera: an enabled one on an active object whose view holds the renderer's position
+		public bool isVisible {
+			get {
+				Func<Vector3, bool> inView = v => v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
+				return enabled && gameObject.active && Host.objects.Any(o => o.active && o.camera && o.camera.enabled && inView(o.camera.WorldToViewportPoint(transform.position)));
+			}
+		}
 	}
 	public class TrailRenderer : Renderer { }
 

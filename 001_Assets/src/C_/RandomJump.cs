@@ -56,9 +56,9 @@ public class RandomJump : MonoBehaviour
 				}
 				else if (factor < 0.6f)
 				{
-					if (UnityEngine.Random.Range(0, 1) > 0.5f)
+					if (UnityEngine.Random.Range(0f, 1f) > 0.5f)
 					{
-						float sign = UnityEngine.Random.Range(0, 1) >= 0.5 ? 1 : -1;
+						float sign = UnityEngine.Random.Range(0f, 1f) >= 0.5 ? 1 : -1;
 						this.Put(this.bongos[0], Calc + new Vector3(UnityEngine.Random.Range(this.minDistance, this.maxDistance) * sign, UnityEngine.Random.Range(0, this.minDistance), 0));
 					}
 					curr = Calc;
