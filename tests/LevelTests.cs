@@ -218,6 +218,14 @@ public class LevelTests
 		Assert.False(hero.audio.isPlaying);
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(GameObject.Find("superb-4").animation.IsPlaying("idle"));
+		// stars left empty in the inspector: the portal waits for every star of the level
+		Levels.Reset(() => GameObject.Find("Portal").GetComponent<Home>().starsToCollect = new GameObject[0]);
+		Play();
+		Hit("Star1");
+		Hit("Star2");
+		Assert.False(GameObject.FindWithTag("Finish").collider.isTrigger);
+		Hit("Star3");
+		Assert.True(GameObject.FindWithTag("Finish").collider.isTrigger);
 	}
 
 	[Fact]
@@ -298,6 +306,11 @@ public class LevelTests
 		Assert.Equal(2, Lit("DisplayLives"));
 		Hit("Foe");
 		Assert.Equal(1, Lit("DisplayLives"));
+		// a foe that doesn't push down knocks the hero away from it
+		Levels.Reset(() => Add("Foe", 3, 1, typeof(Foe)).GetComponent<Foe>().pushDown = false);
+		Play();
+		Hit("Foe");
+		Assert.True(hero.rigidbody.velocity.x < -1, "pushed " + hero.rigidbody.velocity);
 	}
 
 	[Fact]

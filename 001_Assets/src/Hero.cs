@@ -452,7 +452,7 @@ public class Hero : MonoBehaviour {
 			Bongo bongo = null;
 			if (oldClosest != closest) {
 				head.SetActiveRecursively(false);
-				bongo = closest.GetComponent(typeof(Bongo)) as Bongo;
+				bongo = closest ? closest.GetComponent(typeof(Bongo)) as Bongo : null;
 				if (bongo && bongo.faceMaterial) {
 					face.renderer.sharedMaterial = bongo.faceMaterial;
 				}
@@ -460,7 +460,7 @@ public class Hero : MonoBehaviour {
 					eyes.renderer.sharedMaterial = bongo.eyesMaterial;
 				}
 				head.transform.parent = null;
-				head.transform.parent = closest.transform;
+				head.transform.parent = closest ? closest.transform : null;
 				var hp = head.transform.localPosition;
 				hp.x = 0;
 				head.transform.localPosition = hp;
@@ -469,7 +469,7 @@ public class Hero : MonoBehaviour {
 				head.transform.localPosition = hp;
 				head.transform.localRotation = Quaternion.identity;
 				head.transform.localScale = Vector3.one;
-				if (!(closest.transform.localScale.x <= 2.1F)) {
+				if (closest && !(closest.transform.localScale.x <= 2.1F)) {
 					hp = head.transform.localPosition;
 					hp.y = 0.11F;
 					head.transform.localPosition = hp;

@@ -59,7 +59,7 @@ public class Home : MonoBehaviour
 	public virtual void Start()
 	{
 		this.collider.isTrigger = false;
-		if (this.starsToCollect == null) this.starsToCollect = GameObject.FindGameObjectsWithTag("Star");
+		if (this.starsToCollect == null || this.starsToCollect.Length == 0) this.starsToCollect = GameObject.FindGameObjectsWithTag("Star");
 		this.starsLeftToCollect = starsToCollect.Length;
 		this.starsTotal = GameObject.FindGameObjectsWithTag("Star").Length;
 		this.startTime = Time.time;

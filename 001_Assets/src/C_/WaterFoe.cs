@@ -40,6 +40,7 @@ public class WaterFoe : MonoBehaviour
 			heroGO.rigidbody.velocity = heroGO.rigidbody.velocity * 0.99f;
 			if (!once) Attack(heroGO.gameObject);
 			if (hurryUpMessageObject) hurryUpMessageObject.renderer.enabled = false;
+			hurryUpShown = false;
 		}
 		else if (heroGO.transform.position.y < transform.position.y + this.height + 3)
 		{
@@ -84,6 +85,7 @@ public class WaterFoe : MonoBehaviour
 		else
 		{
 			if (hurryUpMessageObject) hurryUpMessageObject.renderer.enabled = false;
+			hurryUpShown = false;
 		}
 	}
 

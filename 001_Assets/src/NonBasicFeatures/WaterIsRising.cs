@@ -42,7 +42,7 @@ public class WaterIsRising : MonoBehaviour
         else
         {
             var num = heroPos.y - this.water.transform.position.y;
-            var num2 = Mathf.Clamp01(num / (this.waterToHeroDeltaPos.y * this.maxDistanceToWater));
+            var num2 = Mathf.Clamp01(num / (-this.waterToHeroDeltaPos.y * this.maxDistanceToWater));
             var num3 = ((this.useMaxSpeedStartingFromHeight * 2f >= heroPos.y) ? this.minSpeed : this.maxSpeed);
             float num4;
             Vector3 vector;

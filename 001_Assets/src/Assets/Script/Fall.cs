@@ -59,6 +59,7 @@ public class Fall : MonoBehaviour {
 				bongo.active = true;
 				bongo.rigidbody.isKinematic = true;
 				transform.position = initialPos;
+				vel = Vector3.zero;
 				bongo.renderer.sharedMaterial.color = initialColor;
 				bongo.rigidbody.isKinematic = false;
 			}

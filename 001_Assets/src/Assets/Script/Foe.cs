@@ -29,7 +29,7 @@ public class Foe : MonoBehaviour {
 		if(pushDown)
 			force = Vector3.up + new Vector3(Random.Range(-randomness,randomness),0,0);
 		else
-			force = p.transform.position - transform.position + new Vector3(Random.Range(-randomness,randomness),0,0);
+			force = transform.position - p.transform.position + new Vector3(Random.Range(-randomness,randomness),0,0);
 		force.Normalize();
 		p.rigidbody.AddForce(force * -300);
 		

@@ -121,7 +121,7 @@ public class Bongo : MonoBehaviour
 			SnapBack(null);
 			var k = Mathf.Clamp01(dst.sqrMagnitude/9f);
 			dst.Normalize();
-			rigidbody.AddForce(dst*v*(1-k));
+			rigidbody.AddForce(dst*v*(1-k)*t);
 		}
 	}
 }
