@@ -79,8 +79,7 @@ public class ChallengeTests
 		Assert.True(water.position.y > y + 0.5f);
 		Assert.Equal(GameObject.Find("Hero").transform.position.x + 2, GameObject.Find("Marker0").transform.position.x, 4);
 		// high up, the water far below rises slower than at full speed
-		Levels.Reset(() => GameObject.Find("Hero").At(3, 41).rigidbody.isKinematic = true);
-		Host.Load("Challenge");
+		Levels.Start("Challenge", () => GameObject.Find("Hero").At(3, 41).rigidbody.isKinematic = true);
 		Host.Frame();
 		water = GameObject.Find("Water").transform;
 		y = water.position.y;
