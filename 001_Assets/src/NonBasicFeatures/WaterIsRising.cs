@@ -30,26 +30,18 @@ public class WaterIsRising : MonoBehaviour
         if (!(this.water.transform.position.y >= heroPos.y + this.waterToHeroDeltaPos.y * this.maxDistanceToWater))
         {
             this.water.transform.position = Vector3.Lerp(this.water.transform.position, heroPos + this.waterToHeroDeltaPos, 0.01f);
-            float x;
-            Vector3 vector;
-            var vector2 = this.water.transform.position;
-            x = heroPos.y + this.waterToHeroDeltaPos.y * this.maxDistanceToWater;
-            vector2.y = x;
-            vector = vector2;
-            this.water.transform.position = vector;
+            var waterPos = this.water.transform.position;
+            waterPos.y = heroPos.y + this.waterToHeroDeltaPos.y * this.maxDistanceToWater;
+            this.water.transform.position = waterPos;
         }
         else
         {
-            var num = heroPos.y - this.water.transform.position.y;
-            var num2 = Mathf.Clamp01(num / (-this.waterToHeroDeltaPos.y * this.maxDistanceToWater));
-            var num3 = ((this.useMaxSpeedStartingFromHeight * 2f >= heroPos.y) ? this.minSpeed : this.maxSpeed);
-            float num4;
-            Vector3 vector;
-            var vector2 = this.water.transform.position;
-            num4 = this.water.transform.position.y + (Mathf.Lerp(this.minSpeed, num3, 1 - num2) * Time.deltaTime);
-            vector2.y = num4;
-            vector = vector2;
-            this.water.transform.position = vector;
+            var distance = heroPos.y - this.water.transform.position.y;
+            var distanceRatio = Mathf.Clamp01(distance / (-this.waterToHeroDeltaPos.y * this.maxDistanceToWater));
+            var topSpeed = ((this.useMaxSpeedStartingFromHeight * 2f >= heroPos.y) ? this.minSpeed : this.maxSpeed);
+            var waterPos = this.water.transform.position;
+            waterPos.y = this.water.transform.position.y + (Mathf.Lerp(this.minSpeed, topSpeed, 1 - distanceRatio) * Time.deltaTime);
+            this.water.transform.position = waterPos;
         }
     }
 }

@@ -30,19 +30,13 @@ public class Wave : MonoBehaviour
         var y = (!this.horizontal) ? this.origPos.x : this.origPos.y;
         y += Mathf.Cos((Time.time + this.timeOffset) * this.speed.y) * this.amplitude;
         x += Mathf.PingPong((Time.time + this.timeOffset) * this.speed.x, this.distance) * this.direction;
-        var num3 = (!this.horizontal) ? y : x;
-        Vector3 vector;
-        var vector2 = this.transform.localPosition;
-        float num4;
-        num4 = num3;
-        vector2.x = num4;
-        this.transform.localPosition = vector = vector2;
-        var num5 = (!this.horizontal) ? x : y;
-        Vector3 vector3;
-        var vector4 = this.transform.localPosition;
-        float num6;
-        num6 = num5;
-        vector4.y = num6;
-        this.transform.localPosition = vector3 = vector4;
+        var newX = (!this.horizontal) ? y : x;
+        var position = this.transform.localPosition;
+        position.x = newX;
+        this.transform.localPosition = position;
+        var newY = (!this.horizontal) ? x : y;
+        position = this.transform.localPosition;
+        position.y = newY;
+        this.transform.localPosition = position;
     }
 }

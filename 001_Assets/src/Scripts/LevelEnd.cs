@@ -12,20 +12,19 @@ public class LevelEnd : MonoBehaviour
     public virtual void Start ()
     {
         this.audio.volume = PlayerPrefs.GetFloat("MusicVolume", 0.5f);
-        var num = PlayerPrefs.GetInt("StarsCollected");
-        var num2 = PlayerPrefs.GetInt("StarsTotal");
-        var num3 = PlayerPrefs.GetFloat("TimeSpent", 0f);
-        this.displayStars.maxCount = num2;
-        this.displayStars.count = num;
+        var starsCollected = PlayerPrefs.GetInt("StarsCollected");
+        var starsTotal = PlayerPrefs.GetInt("StarsTotal");
+        var timeSpent = PlayerPrefs.GetFloat("TimeSpent", 0f);
+        this.displayStars.maxCount = starsTotal;
+        this.displayStars.count = starsCollected;
         this.displayTime.showCurrentTime = false;
-        this.displayTime.time = num3;
+        this.displayTime.time = timeSpent;
     }
 
     public virtual void Update ()
     {
         if (Input.GetMouseButtonUp(0))
         {
-            var num = PlayerPrefs.GetInt("Replay", 0);
             var levelIndex = PlayerPrefs.GetInt("Next", 0);
             Application.LoadLevel(levelIndex);
         }

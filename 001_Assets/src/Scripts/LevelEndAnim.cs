@@ -17,7 +17,7 @@ public class LevelEndAnim : MonoBehaviour
 
     public virtual void Update ()
     {
-        var num = Time.time - this.startTime;
-        this.cam.orthographicSize = Mathf.Lerp(7f, 5f, Mathf.InverseLerp(0f, 1.5f, num));
+        var elapsed = Time.time - this.startTime;
+        this.cam.orthographicSize = Mathf.Lerp(7f, 5f, Mathf.InverseLerp(0f, 1.5f, elapsed));
     }
 }

@@ -8,15 +8,11 @@ public class Credits : MonoBehaviour
     {
         float bobY = 1.414359f + Mathf.Sin(Time.time * 2) * 0.2f;
         Vector3 position = transform.position;
-        float y;
-        position.y = (y = bobY);
-        Vector3 vector;
-        transform.position = (vector = position);
+        position.y = bobY;
+        transform.position = position;
         float z = Mathf.Sin(Time.time) * 2;
         Vector3 localEulerAngles = transform.localEulerAngles;
-        float z2;
-        localEulerAngles.z = (z2 = z);
-        Vector3 localEulerAngles2;
-        transform.localEulerAngles = (localEulerAngles2 = localEulerAngles);
+        localEulerAngles.z = z;
+        transform.localEulerAngles = localEulerAngles;
     }
 }
