@@ -30,7 +30,7 @@ public class Fall : MonoBehaviour {
 		
 		foreach(Transform child in transform) {
 			if(child.CompareTag("Bongo")) {
-				bongo = child.gameObject as GameObject;
+				bongo = child.gameObject;
 			}
 		}
 		

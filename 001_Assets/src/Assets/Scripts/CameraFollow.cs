@@ -20,7 +20,6 @@ public class CameraFollow : MonoBehaviour
 	private GameObject guide;
 	public Texture guideHomeTexture;
 	public Texture guideStarTexture;
-	// fields v2
 	private float origOrthographicSize;
 	private Vector3 inGameDisplayOrigScale;
 	private Vector3 backgroundExOrigScale;
@@ -49,7 +48,6 @@ public class CameraFollow : MonoBehaviour
 			home = (Home)homeGO.GetComponent(typeof(Home));
 		guide = GameObject.Find("/__LEVEL_SETUP/Guide");
 		
-		// v2
 		origOrthographicSize = Camera.main.orthographicSize;
 		if (inGameDisplay)
 			inGameDisplayOrigScale = inGameDisplay.transform.localScale;
@@ -85,21 +83,17 @@ public class CameraFollow : MonoBehaviour
 			follower.transform.position = p;
 		}
 		if (background) {
-			var x_ = transform.position.x;
 			p = background.transform.position;
-			p.x = x_;
+			p.x = transform.position.x;
 			background.transform.position = p;
-			var y_ = transform.position.y;
 			p = background.transform.position;
-			p.y = y_;
+			p.y = transform.position.y;
 			background.transform.position = p;
-			var x__ = transform.position.x*backgroundSpeed.x + backgroundOffset.x;
 			var p1 = background.renderer.sharedMaterial.mainTextureOffset;
-			p1.x = x__;
+			p1.x = transform.position.x*backgroundSpeed.x + backgroundOffset.x;
 			background.renderer.sharedMaterial.mainTextureOffset = p1;
-			var y__ = Mathf.Clamp(transform.position.y*backgroundSpeed.y-0.15f + backgroundOffset.y, -0.15f, 0.145f);
 			var p2 = background.renderer.sharedMaterial.mainTextureOffset;
-			p2.y = y__;
+			p2.y = Mathf.Clamp(transform.position.y*backgroundSpeed.y-0.15f + backgroundOffset.y, -0.15f, 0.145f);
 			background.renderer.sharedMaterial.mainTextureOffset = p2;
 		}
 		if (inGameDisplay) {

@@ -7,8 +7,8 @@ public class CompensataAspectRatio : MonoBehaviour
     public virtual void Start()
     {
         Vector3 localScale = transform.localScale;
-        float currentAspectRatio = Screen.width;
-        localScale.x = localScale.x * (MainMenu.s_minAscpectRatio / (currentAspectRatio / Screen.height));
+        float screenWidth = Screen.width;
+        localScale.x = localScale.x * (MainMenu.s_minAscpectRatio / (screenWidth / Screen.height));
 		transform.localScale = localScale;
     }
 }

@@ -12,9 +12,8 @@ public class Cow : MonoBehaviour
 
 	public virtual void Update()
 	{
-		var z = 0.9f;
 		var p = transform.localPosition;
-		p.z = z;
+		p.z = 0.9f;
 		transform.localPosition = p;
 		float zAngle = transform.eulerAngles.z;
 		transform.eulerAngles = new Vector3(0, 0, zAngle);

@@ -26,20 +26,19 @@ public class MainMenu : MonoBehaviour
         this.SetSubMenu("Main");
 		this.levelLoadingRequired = false;
         this.camera.aspect = Mathf.Max(this.camera.aspect, MainMenu.s_minAscpectRatio);
-        bool flag = AudioListener.volume > 0.5f;
-		this.soundButton.renderer.material.mainTexture = ((!flag) ? this.textureSoundOff : this.textureSoundOn);
+        bool soundOn = AudioListener.volume > 0.5f;
+		this.soundButton.renderer.material.mainTexture = ((!soundOn) ? this.textureSoundOff : this.textureSoundOn);
     }
     public virtual bool SetSubMenu(string name)
     {
-        GameObject gameObject = this.subMenu;
+        GameObject oldSubMenu = this.subMenu;
         this.subMenu = GameObject.Find("/_SubMenu/" + name);
-        if (this.subMenu != gameObject)
+        if (this.subMenu != oldSubMenu)
         {
-            GameObject[] array = GameObject.FindGameObjectsWithTag("SmartObject");
-            int num = 0;
-			for (int length = array.Length; num < length; num++)
+            GameObject[] smartObjects = GameObject.FindGameObjectsWithTag("SmartObject");
+			for (int i = 0; i < smartObjects.Length; i++)
             {
-                array[num].SendMessage("Start");
+                smartObjects[i].SendMessage("Start");
             }
             return true;
         }
@@ -58,10 +57,10 @@ public class MainMenu : MonoBehaviour
     }
     public virtual void ToggleAudio()
     {
-        bool flag = AudioListener.volume > 0.5f;
-		flag = !flag;
-		AudioListener.volume = ((!flag) ? 0 : 1);
-		this.soundButton.renderer.material.mainTexture = ((!flag) ? this.textureSoundOff : this.textureSoundOn);
+        bool soundOn = AudioListener.volume > 0.5f;
+		soundOn = !soundOn;
+		AudioListener.volume = ((!soundOn) ? 0 : 1);
+		this.soundButton.renderer.material.mainTexture = ((!soundOn) ? this.textureSoundOff : this.textureSoundOn);
     }
     public virtual void Update()
     {

@@ -11,8 +11,8 @@ public class HowToPlay : MonoBehaviour
     }
     public virtual void OnTap()
     {
-        int num = (this.curPage + 1) % this.pages.Length;
-        this.SetCurrentPage(num);
+        int nextPage = (this.curPage + 1) % this.pages.Length;
+        this.SetCurrentPage(nextPage);
     }
     public virtual void SetCurrentPage(int page)
     {

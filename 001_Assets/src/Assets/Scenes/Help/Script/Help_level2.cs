@@ -98,9 +98,7 @@ public class Help_level2 : MonoBehaviour
 	/// Update this tutorial step. Plays the animaiton accoding to the current tutorial state and detects the players action that make tutorial phases change.
 	public virtual void Update ()
 	{
-		Vector3 vDistance = new Vector3 ();
 		Hero hero = null;
-		Home home = null;
 		var currentTime = Time.time;
 		var currentTimeDiff = currentTime - this.tutorialPhaseStartTime;
 
