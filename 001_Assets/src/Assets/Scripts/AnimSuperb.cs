@@ -86,11 +86,11 @@ public class AnimSuperb : MonoBehaviour
 	public virtual void MakeVisible(bool flag)
 	{
         AudioListener audioListener = (AudioListener)cam.GetComponent(typeof(AudioListener));
-		AudioListener audioListener2 = (AudioListener)Camera.main.GetComponent(typeof(AudioListener));
+		AudioListener mainAudioListener = (AudioListener)Camera.main.GetComponent(typeof(AudioListener));
 		if (flag)
 		{
 			Camera.main.enabled = false;
-			audioListener2.enabled = false;
+			mainAudioListener.enabled = false;
 			cam.enabled = true;
 			audioListener.enabled = true;
 			transform.position = initialPos;
@@ -102,7 +102,7 @@ public class AnimSuperb : MonoBehaviour
 			Vector3 position = transform.position;
 			position.y = -1000;
 			transform.position = position;
-			audioListener2.enabled = true;
+			mainAudioListener.enabled = true;
 			Camera.main.enabled = true;
 		}
 	}
@@ -473,7 +473,7 @@ public class AnimSuperb : MonoBehaviour
 	
 	public virtual void Update ()
 	{
-		int num = 0;
+		int frame = 0;
 		float now = Time.realtimeSinceStartup - animStartTime;
 		foreach (AnimationState animationState in animation)
 		{
@@ -515,22 +515,22 @@ public class AnimSuperb : MonoBehaviour
 			
 			else
 			{
-				num = checked((int)(animation["idle"].time * animation.clip.frameRate));
-				if (num >= 0 && num <= 20)
+				frame = checked((int)(animation["idle"].time * animation.clip.frameRate));
+				if (frame >= 0 && frame <= 20)
 				{
 					eyesOpen1.renderer.enabled = false;
         			eyesOpen2.renderer.enabled = false;
 	        		eyesClosed1.renderer.enabled = true;
 		        	eyesClosed2.renderer.enabled = true;
 				}
-				else if (num > 20 && num <= 50)
+				else if (frame > 20 && frame <= 50)
 				{
 					eyesOpen1.renderer.enabled = true;
         			eyesOpen2.renderer.enabled = true;
 	        		eyesClosed1.renderer.enabled = false;
 		        	eyesClosed2.renderer.enabled = false;				
 				}
-				else if (num >= 51 && num <= 70)
+				else if (frame >= 51 && frame <= 70)
 				{
 					eyesOpen1.renderer.enabled = false;
         			eyesOpen2.renderer.enabled = false;
