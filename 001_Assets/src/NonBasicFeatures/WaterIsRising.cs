@@ -40,7 +40,7 @@ public class WaterIsRising : MonoBehaviour
             var distanceRatio = Mathf.Clamp01(distance / (-this.waterToHeroDeltaPos.y * this.maxDistanceToWater));
             var topSpeed = ((this.useMaxSpeedStartingFromHeight * 2f >= heroPos.y) ? this.minSpeed : this.maxSpeed);
             var waterPos = this.water.transform.position;
-            waterPos.y = this.water.transform.position.y + (Mathf.Lerp(this.minSpeed, topSpeed, 1 - distanceRatio) * Time.deltaTime);
+            waterPos.y += Mathf.Lerp(this.minSpeed, topSpeed, 1 - distanceRatio) * Time.deltaTime;
             this.water.transform.position = waterPos;
         }
     }

@@ -30,13 +30,9 @@ public class Wave : MonoBehaviour
         var y = (!this.horizontal) ? this.origPos.x : this.origPos.y;
         y += Mathf.Cos((Time.time + this.timeOffset) * this.speed.y) * this.amplitude;
         x += Mathf.PingPong((Time.time + this.timeOffset) * this.speed.x, this.distance) * this.direction;
-        var newX = (!this.horizontal) ? y : x;
         var position = this.transform.localPosition;
-        position.x = newX;
-        this.transform.localPosition = position;
-        var newY = (!this.horizontal) ? x : y;
-        position = this.transform.localPosition;
-        position.y = newY;
+        position.x = (!this.horizontal) ? y : x;
+        position.y = (!this.horizontal) ? x : y;
         this.transform.localPosition = position;
     }
 }
